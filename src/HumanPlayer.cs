@@ -70,7 +70,7 @@ public class HumanPlayer : PlayerBase {
 	MousePoint keepAccel;
 	MousePoint peekAccel;
 	
-	public void Init(MatchController match, int playerIndex) {
+	public override void Init(MatchController match, int playerIndex) {
 		base.Init(match, playerIndex);
 
 		cam = match.ui.cameraController.GetComponent<Camera>();
@@ -301,7 +301,7 @@ public class HumanPlayer : PlayerBase {
 
 	Dartboard.ScoreInfo cachedScoreInfo = new Dartboard.ScoreInfo();
 
-	public void StartAimTutorial(System.Action callback) {
+	public void StartAimTutorial(System.Action callback = null) {
 		StopAllCoroutines();
 		StartCoroutine(AimTutorial(callback));
 	}

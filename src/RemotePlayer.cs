@@ -19,7 +19,7 @@ public class RemotePlayer : PlayerBase
 	private Vector3 remoteStartingPosition = Vector3.zero;
 	private float offsetTimeDeltaMult = 1.0f;
 	
-	public void Init(MatchController match, int playerIndex)
+	public override void Init(MatchController match, int playerIndex)
 	{
 		base.Init(match, playerIndex);
 		

@@ -307,7 +307,7 @@ public class TutorialGameType : GameTypeBase
 				// The throw tutorial shows only after this many misses on the current target. For
 				// example, with tutorialAfterTries = 2, the second miss on 18 triggers it.
 				if (numListItem.tutorialAfterTries <= tries) {
-					human.StartThrowTutorial(freq: 0.1f, delay: 2);
+					human.StartThrowTutorial(delay: 2);
 				}
 			});
 		});

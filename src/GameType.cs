@@ -1,0 +1,7 @@
+public enum GameType
+{
+	GameTypeX01,
+	GameTypeTraining,
+	GameTypeAroundTheClock,
+	GameTypeCricket
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PracticeTests
+{
+	// A steady hand: the aim does not wobble, so a screen point always lands on the same spot.
+	static void Steady(MatchParameters.MatchParams p)
+	{
+		p.baseDifficultyMult = 0;
+	}
+
+	[Fact]
+	public void PracticeScoresAnExactHitAndStartsANewRoundAfterThreeDarts()
+	{
+		// With the seed at 0 the first target is a single 18.
+		Game game = new Game("practice", Steady).Run("throw 680 305", "throw 640 360", "throw 640 304");
+		string printed = game.printed;
+
+		Assert.Contains("Dialog: Practice", printed);
+		Assert.Contains("Guide: 18 single", printed);
+		Assert.Contains("Dart landed: 18 x1 (outer single)", printed);
+		Assert.Contains("Move: Great!\n", printed);
+		Assert.Contains("Score 1: 18\n", printed);
+		Assert.Contains("Dart landed: 0 x0 (none)", printed);
+		Assert.Contains("Move: Miss!\n", printed);
+		Assert.Contains("Dart landed: 20 x3 (triple)", printed);
+		Assert.EndsWith("Player 1 takes dart 1\n", printed.Replace("\r", ""));
+		Assert.Equal(0, game.match.DartsThrownThisRound());
+		Assert.True(game.match.IsPlayerHoldingDart());
+	}
+
+	[Fact]
+	public void APressReleasedBeforeTheHoldTimeThrowsNothing()
+	{
+		Game game = new Game("practice", Steady).Run("press 640 304", "wait 0.1", "release", "wait 1");
+
+		Assert.DoesNotContain("Dart landed", game.printed);
+		Assert.Equal(0, game.match.DartsThrownThisRound());
+		Assert.True(game.match.IsPlayerHoldingDart());
+	}
+
+	[Fact]
+	public void TheNextDartComesAfterALandingAndTheThirdEndsTheRound()
+	{
+		Game game = new Game("practice", Steady).Run("throw 640 360");
+		Assert.Equal(1, game.match.DartsThrownThisRound());
+		Assert.Equal(2, game.match.dartsTakenFromPool);
+
+		game.Run("throw 640 360", "throw 640 360");
+		Assert.Equal(0, game.match.DartsThrownThisRound());
+		Assert.Equal(1, game.match.dartsTakenFromPool);
+		Assert.False(game.match.darts[1].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ATurnTimeRunningOutTakesTheDartAndPassesTheTurn()
+	{
+		Game game = new Game("x01", p => p.turnTime = 2);
+		game.runner.StepUntil(game.match.IsPlayerHoldingDart);
+		Dart held = game.match.darts[0];
+		game.Run("wait 2.1");
+
+		Assert.Equal(0, held.alpha);
+		Assert.Contains("Dialog: Time Up!", game.printed);
+		Assert.Equal(1, game.match.GetActivePlayer());
+	}
+}
