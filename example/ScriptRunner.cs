@@ -47,7 +47,7 @@ public class ScriptRunner
 				break;
 			RunLine(line.Trim());
 		}
-		StepUntil(() => LocalHoldsDart() || OpponentHoldsDart());
+		StepUntil(() => LocalHoldsDart() || OpponentHoldsDart(), false);
 	}
 
 	public void RunLine(string line)
@@ -169,10 +169,16 @@ public class ScriptRunner
 			Step();
 	}
 
-	public void StepUntil(Func<bool> condition)
+	public void StepUntil(Func<bool> condition, bool reportTimeout = true)
 	{
-		for (float time = 0; time < timeout && !ended && !condition(); time += deltaTime)
+		for (float time = 0; !ended && !condition(); time += deltaTime) {
+			if (time >= timeout) {
+				if (reportTimeout)
+					Console.WriteLine("Timed out: the game did not get there in " + timeout + " s");
+				return;
+			}
 			Step();
+		}
 	}
 
 	void PrintSent()

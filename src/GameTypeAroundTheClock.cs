@@ -265,10 +265,11 @@ public class GameTypeAroundTheClock : GameTypeBase
 			}
 		}
 		
-		// After 20 the target jumps to bull.
+		// After 20 the target jumps to bull. Bull has no triple ring, so Shanghai counts it as hit.
 		if (ScoreList[player.playerIndex].currentScore.hitNumber == 21)
 		{
 			ScoreList[player.playerIndex].currentScore.hitNumber = 25;
+			ScoreList[player.playerIndex].isx3Hit = true;
 		}
 		// Bull has no triple ring, so triples mode asks for a double on bull. Example: a triple on
 		// 20 moves the target to 25 with multiplier 2.

@@ -61,7 +61,7 @@ public class GameTypeTraining : GameTypeBase
         UnityEngine.Random.seed = matchParam.player1Name.GetHashCode() + matchParam.player2Name.GetHashCode() + matchParam.player1Flag +matchParam.player2Flag;
         List<int> randomNumbers = randomizeList<int>(dartboardNumbers);
 
-        for (int i = 0; i <= countSingles + countDoubles + countTriples; i++)
+        for (int i = 0; i < countSingles + countDoubles + countTriples; i++)
         {
             Dartboard.ScoreInfo si = new Dartboard.ScoreInfo();
             // Each target takes a different board number because the numbers come from one

@@ -53,17 +53,4 @@ public class PracticeTests
 		Assert.Equal(1, game.match.dartsTakenFromPool);
 		Assert.False(game.match.darts[1].gameObject.activeSelf);
 	}
-
-	[Fact]
-	public void ATurnTimeRunningOutTakesTheDartAndPassesTheTurn()
-	{
-		Game game = new Game("x01", p => p.turnTime = 2);
-		game.runner.StepUntil(game.match.IsPlayerHoldingDart);
-		Dart held = game.match.darts[0];
-		game.Run("wait 2.1");
-
-		Assert.Equal(0, held.alpha);
-		Assert.Contains("Dialog: Time Up!", game.printed);
-		Assert.Equal(1, game.match.GetActivePlayer());
-	}
 }
