@@ -105,12 +105,12 @@ public class ScriptRunner
 		Step();
 	}
 
+	// Waits until the named object is shown, then clicks it.
 	void Click(string name)
 	{
+		StepUntil(() => FindActive(scene.root.transform, name) != null);
 		GameObject button = FindActive(scene.root.transform, name);
-		if (button == null)
-			Console.WriteLine("Nothing to click: " + name);
-		else
+		if (button != null)
 			button.SendMessage("OnClick");
 		Step();
 	}
