@@ -11,6 +11,15 @@ using Xunit;
 /// </summary>
 public class Game
 {
+	// Screen points that a steady hand lands on.
+	public const string T20 = "throw 640 304", D20 = "throw 640 335", S20 = "throw 640 318", Miss = "throw 640 360";
+
+	// A steady hand: the aim does not wobble, so a screen point always lands on the same spot.
+	public static void Steady(MatchParameters.MatchParams p)
+	{
+		p.baseDifficultyMult = 0;
+	}
+
 	public readonly DartsScene scene;
 	public readonly ScriptRunner runner;
 	readonly StringWriter output = new StringWriter();

@@ -5,17 +5,11 @@ using Xunit;
 
 public class PracticeTests
 {
-	// A steady hand: the aim does not wobble, so a screen point always lands on the same spot.
-	static void Steady(MatchParameters.MatchParams p)
-	{
-		p.baseDifficultyMult = 0;
-	}
-
 	[Fact]
 	public void PracticeScoresAnExactHitAndStartsANewRoundAfterThreeDarts()
 	{
 		// With the seed at 0 the first target is a single 18.
-		Game game = new Game("practice", Steady).Run("throw 680 305", "throw 640 360", "throw 640 304");
+		Game game = new Game("practice", Game.Steady).Run("throw 680 305", Game.Miss, Game.T20);
 		string printed = game.printed;
 
 		Assert.Contains("Dialog: Practice", printed);
@@ -34,7 +28,7 @@ public class PracticeTests
 	[Fact]
 	public void APressReleasedBeforeTheHoldTimeThrowsNothing()
 	{
-		Game game = new Game("practice", Steady).Run("press 640 304", "wait 0.1", "release", "wait 1");
+		Game game = new Game("practice", Game.Steady).Run("press 640 304", "wait 0.1", "release", "wait 1");
 
 		Assert.DoesNotContain("Dart landed", game.printed);
 		Assert.Equal(0, game.match.DartsThrownThisRound());
@@ -44,11 +38,11 @@ public class PracticeTests
 	[Fact]
 	public void TheNextDartComesAfterALandingAndTheThirdEndsTheRound()
 	{
-		Game game = new Game("practice", Steady).Run("throw 640 360");
+		Game game = new Game("practice", Game.Steady).Run(Game.Miss);
 		Assert.Equal(1, game.match.DartsThrownThisRound());
 		Assert.Equal(2, game.match.dartsTakenFromPool);
 
-		game.Run("throw 640 360", "throw 640 360");
+		game.Run(Game.Miss, Game.Miss);
 		Assert.Equal(0, game.match.DartsThrownThisRound());
 		Assert.Equal(1, game.match.dartsTakenFromPool);
 		Assert.False(game.match.darts[1].gameObject.activeSelf);

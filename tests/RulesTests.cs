@@ -3,22 +3,20 @@ using Xunit;
 
 public class RulesTests
 {
-	const string T20 = "throw 640 304", D20 = "throw 640 335", S20 = "throw 640 318", Miss = "throw 640 360";
-
 	static Game Steady(string mode, System.Action<MatchParameters.MatchParams> setup = null)
 	{
 		return new Game(mode, p => {
-			p.baseDifficultyMult = 0;
+			Game.Steady(p);
 			if (setup != null)
 				setup(p);
 		});
 	}
 
 	[Theory]
-	[InlineData(101, true, T20, T20)]
-	[InlineData(41, true, D20)]
-	[InlineData(40, true, S20, S20)]
-	[InlineData(40, false, D20)]
+	[InlineData(101, true, Game.T20, Game.T20)]
+	[InlineData(41, true, Game.D20)]
+	[InlineData(40, true, Game.S20, Game.S20)]
+	[InlineData(40, false, Game.D20)]
 	public void X01BustsOnOvershootOnLeavingOneAndOnZeroWithoutADouble(int points, bool bust, params string[] throws)
 	{
 		Game game = Steady("x01", p => p.GameTypeX01Points = points).Run(throws);
@@ -31,7 +29,7 @@ public class RulesTests
 	[Fact]
 	public void X01DoubleInCountsNothingUntilADouble()
 	{
-		Game game = Steady("x01", p => p.needsToDoubleIn = true).Run(T20, D20, T20);
+		Game game = Steady("x01", p => p.needsToDoubleIn = true).Run(Game.T20, Game.D20, Game.T20);
 		GameTypeX01 x01 = (GameTypeX01)game.match.gameTypeBase;
 
 		Assert.Contains("Move: Miss\n", game.printed);
@@ -62,7 +60,7 @@ public class RulesTests
 	[Fact]
 	public void CricketScoresOnlyTheMarksBeyondClosing()
 	{
-		Game game = Steady("cricket").Run(S20, S20, T20);
+		Game game = Steady("cricket").Run(Game.S20, Game.S20, Game.T20);
 
 		Assert.Contains("Move: +1 Close\n", game.printed);
 		Assert.Contains("Move: 40 Points\n", game.printed);

@@ -5,11 +5,6 @@ using Xunit;
 // The other device's messages, written with the project's own message classes, reach the match through the network pair.
 public class SyncTests
 {
-	static void Steady(MatchParameters.MatchParams p)
-	{
-		p.baseDifficultyMult = 0;
-	}
-
 	static List<List<DartData>> ThrownDart()
 	{
 		Dart dart = new GameObject("Sender's dart").AddComponent<Dart>();
@@ -20,7 +15,7 @@ public class SyncTests
 	[Fact]
 	public void AnX01SyncPutsTheSendersOwnScoreInTheReceiversSecondPlace()
 	{
-		Game game = new Game("x01", Steady).Run("throw 640 304", "throw 640 360", "throw 640 360");
+		Game game = new Game("x01", Game.Steady).Run(Game.T20, Game.Miss, Game.Miss);
 		Assert.Contains("Sent: game state, GameTypeX01, active player 1, scores 441 and 501", game.printed);
 
 		GameTypeX01 sender = new GameObject("Sender").AddComponent<GameTypeX01>();
@@ -44,7 +39,7 @@ public class SyncTests
 	[Fact]
 	public void ATrainingSyncCarriesTheTargetListAndTheReceiverShowsIt()
 	{
-		Game game = new Game("training", Steady);
+		Game game = new Game("training", Game.Steady);
 		GameTypeTraining sender = new GameObject("Sender").AddComponent<GameTypeTraining>();
 		sender.scoresToHit = new List<Dartboard.ScoreInfo>() {
 			new Dartboard.ScoreInfo() { hitNumber = 7, multiplier = 1, hitPart = GuidePart.PartA },
@@ -66,7 +61,7 @@ public class SyncTests
 	[Fact]
 	public void ABoardStateMovesTheDartsAndOneWithTooManyDartsIsRefused()
 	{
-		Game game = new Game("x01", Steady);
+		Game game = new Game("x01", Game.Steady);
 		List<Dart> senderDarts = new List<Dart>();
 		for (int i = 0; i < 4; i++) {
 			Dart dart = new GameObject("Sender's dart").AddComponent<Dart>();

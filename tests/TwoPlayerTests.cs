@@ -5,13 +5,6 @@ using Xunit;
 // Player 0 is the local HumanPlayer, player 1 the RemotePlayer; the opponent's throws come through the network pair.
 public class TwoPlayerTests
 {
-	const string T20 = "throw 640 304", D20 = "throw 640 335", S20 = "throw 640 318", Miss = "throw 640 360";
-
-	static void Steady(MatchParameters.MatchParams p)
-	{
-		p.baseDifficultyMult = 0;
-	}
-
 	// Three local misses before each group of up to three opponent darts.
 	static string[] OpponentTurns(IEnumerable<string> opponentDarts)
 	{
@@ -19,7 +12,7 @@ public class TwoPlayerTests
 		string[] darts = opponentDarts.ToArray();
 		for (int i = 0; i < darts.Length; i++) {
 			if (i % 3 == 0)
-				lines.AddRange(new string[] { Miss, Miss, Miss });
+				lines.AddRange(new string[] { Game.Miss, Game.Miss, Game.Miss });
 			lines.Add("opponent " + darts[i]);
 		}
 		return lines.ToArray();
@@ -28,7 +21,7 @@ public class TwoPlayerTests
 	[Fact]
 	public void X01IsWonByTheOpponentOnADouble()
 	{
-		Game game = new Game("x01", p => { Steady(p); p.GameTypeX01Points = 101; }).Run(OpponentTurns(new string[] { "20 3", "7 3", "10 2" }));
+		Game game = new Game("x01", p => { Game.Steady(p); p.GameTypeX01Points = 101; }).Run(OpponentTurns(new string[] { "20 3", "7 3", "10 2" }));
 		GameTypeX01 x01 = (GameTypeX01)game.match.gameTypeBase;
 
 		Assert.Contains("Sent: throw at", game.printed);
@@ -41,9 +34,9 @@ public class TwoPlayerTests
 	[Fact]
 	public void CricketNumberClosedByOnePlayerNoLongerScoresForTheOther()
 	{
-		List<string> lines = new List<string>() { T20, Miss, Miss, "opponent 20 3", "opponent 20 3", "opponent 19 3" };
+		List<string> lines = new List<string>() { Game.T20, Game.Miss, Game.Miss, "opponent 20 3", "opponent 20 3", "opponent 19 3" };
 		lines.AddRange(OpponentTurns(new string[] { "18 3", "17 3", "16 3", "15 3", "25 2", "25 1", "19 3" }));
-		Game game = new Game("cricket", Steady).Run(lines.ToArray());
+		Game game = new Game("cricket", Game.Steady).Run(lines.ToArray());
 
 		Assert.Contains("Cricket 1 20: 0", game.printed);
 		Assert.DoesNotContain("Score 2: 60", game.printed);
@@ -59,7 +52,7 @@ public class TwoPlayerTests
 	[Fact]
 	public void AroundTheClockIsWonOnTheBull()
 	{
-		Game game = new Game("aroundtheclock", Steady).Run(OpponentTurns(Numbers().Select(n => n + " 1")));
+		Game game = new Game("aroundtheclock", Game.Steady).Run(OpponentTurns(Numbers().Select(n => n + " 1")));
 
 		Assert.Contains("Score 2: 25\n", game.printed);
 		Assert.Contains("Match over: you lost", game.printed);
@@ -69,7 +62,7 @@ public class TwoPlayerTests
 	public void ShanghaiNeedsEveryRingOfANumberAndIsWonOnBothBulls()
 	{
 		IEnumerable<string> darts = Enumerable.Range(1, 20).SelectMany(n => new string[] { n + " 3", n + " 1", n + " 1", n + " 2" });
-		Game game = new Game("aroundtheclock", p => { Steady(p); p.aroundTheClockMode = HitMode.Shanghai; })
+		Game game = new Game("aroundtheclock", p => { Game.Steady(p); p.aroundTheClockMode = HitMode.Shanghai; })
 			.Run(OpponentTurns(darts.Concat(new string[] { "25 1", "25 2" })));
 
 		Assert.Contains("Guide: 1 single + double\n", game.printed);
@@ -80,7 +73,7 @@ public class TwoPlayerTests
 	[Fact]
 	public void TrainingIsCompletedWhenAllThirteenTargetsAreHit()
 	{
-		Game game = new Game("training", Steady);
+		Game game = new Game("training", Game.Steady);
 		Assert.Equal(13, ((GameTypeTraining)game.match.gameTypeBase).scoresToHit.Count);
 
 		game.Run(OpponentTurns(Enumerable.Repeat("target", 13)));
@@ -92,7 +85,7 @@ public class TwoPlayerTests
 	[Fact]
 	public void AnX01TurnLeftAloneShowsTimeUpAndPassesTheTurn()
 	{
-		Game game = new Game("x01", p => { Steady(p); p.turnTime = 3; }).Run(T20, "wait 4", "opponent 0 0");
+		Game game = new Game("x01", p => { Game.Steady(p); p.turnTime = 3; }).Run(Game.T20, "wait 4", "opponent 0 0");
 
 		Assert.Equal(0, game.match.darts[1].alpha);
 		Assert.Contains("Dialog: Time Up!", game.printed);
