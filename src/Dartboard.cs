@@ -115,7 +115,6 @@ public class Dartboard : MonoBehaviour
 		float r = Mathf.Sqrt(local.x * local.x + local.y * local.y);
 		int index = Mathf.FloorToInt((Mathf.Atan2(local.x, local.y) * Mathf.Rad2Deg + 369f) / 18f) % 20;
 
-		cache.hitNumber = numbers[index];
 		if (r <= size.innerBull.radius) {
 			SetScore(cache, 25, 2, GuidePart.x2Mult);
 		} else if (r <= size.outerBull.radius) {

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -23,15 +22,11 @@ public class MsgBubble : MonoBehaviour
 	{
 		Read(text);
 		small = true;
-		StartCoroutine(HideAfter(duration, onDone));
-	}
-
-	IEnumerator HideAfter(float duration, Action onDone)
-	{
-		yield return new WaitForSeconds(duration);
-		Hide();
-		if (onDone != null)
-			onDone();
+		this.WaitAndExecuteAction(duration, () => {
+			Hide();
+			if (onDone != null)
+				onDone();
+		});
 	}
 
 	public void Hide()

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 public class ScoreDialog : MonoBehaviour
@@ -19,14 +18,10 @@ public class ScoreDialog : MonoBehaviour
 		StopAllCoroutines();
 		this.header.text = header;
 		this.label.text = label;
-		StartCoroutine(HideAfter(duration, onDone));
-	}
-
-	IEnumerator HideAfter(float duration, Action onDone)
-	{
-		yield return new WaitForSeconds(duration);
-		gameObject.SetActive(false);
-		if (onDone != null)
-			onDone();
+		this.WaitAndExecuteAction(duration, () => {
+			gameObject.SetActive(false);
+			if (onDone != null)
+				onDone();
+		});
 	}
 }

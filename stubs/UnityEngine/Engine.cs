@@ -40,12 +40,7 @@ public static class Engine
     public static void Reset()
     {
         foreach (GameObject go in objects)
-        {
-            go.destroyed = true;
-            go.activeSelf = false;
-            foreach (Component c in go.components)
-                c.destroyed = true;
-        }
+            MarkDestroyed(go);
         foreach (Coroutine c in coroutines)
             c.stopped = true;
         objects.Clear();
@@ -228,17 +223,23 @@ public static class Engine
         go.transform.parentT?.children.Remove(go.transform);
         foreach (GameObject g in tree)
         {
-            g.destroyed = true;
-            g.activeSelf = false;
+            MarkDestroyed(g);
             foreach (Component c in g.components)
             {
-                c.destroyed = true;
                 if (c is MonoBehaviour mb)
                     StopCoroutines(mb);
                 components.Remove(c);
             }
             objects.Remove(g);
         }
+    }
+
+    static void MarkDestroyed(GameObject go)
+    {
+        go.destroyed = true;
+        go.activeSelf = false;
+        foreach (Component c in go.components)
+            c.destroyed = true;
     }
 
     static void Collect(GameObject go, List<GameObject> tree)
