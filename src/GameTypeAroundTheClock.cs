@@ -83,10 +83,10 @@ public class GameTypeAroundTheClock : GameTypeBase
 		
 		public int currentMultiplier(HitMode hitMode)
 		{
-			// Non-Shanghai modes cast the mode itself to the required multiplier, as StartMatch
-			// does.
+			// Non-Shanghai modes ask for the multiplier that StartMatch took from the mode,
+			// lowered to a double on the bull.
 			if (hitMode != HitMode.Shanghai)
-				return (int) hitMode;
+				return currentScore.multiplier;
 			
 			// The target suggested in Shanghai is the triple first, then the double, then the
 			// single.

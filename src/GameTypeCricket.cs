@@ -194,8 +194,8 @@ public class GameTypeCricket : GameTypeBase
 				return false;
 		}
 		
-		//there is a draw rule
-		return (playerScores[currentPlayerIndex] > playerScores[otherPlayerIndex]);
+		//there is a draw rule: closing all numbers on equal points wins too
+		return (playerScores[currentPlayerIndex] >= playerScores[otherPlayerIndex]);
 	}
 	
 	void OnGameWon()

@@ -26,7 +26,7 @@ public class GameTypeTraining : GameTypeBase
         List<T> returnList = new List<T>(listToRandomize);
         for (int i = 0; i < listToRandomize.Count - 1; i++)
         {
-            int randIndex = UnityEngine.Random.Range(i, returnList.Count - 1);
+            int randIndex = UnityEngine.Random.Range(i, returnList.Count);
 
             T temp = returnList[i];
             returnList[i] = returnList[randIndex];
@@ -239,6 +239,7 @@ public class GameTypeTraining : GameTypeBase
         int playerAI = match.GetActivePlayer();
         
         ui.scoreDialog.ShowMsg ("Time Up!", string.Empty, 0.5f, delegate() {
+            dartsThrownInRound = 0;
             StartNewRound();
 		});
     }

@@ -604,10 +604,11 @@ public class GameTypeX01 : GameTypeBase
 			                    , 2, delegate {
 
 				// This makes the next leg open with the player other than playerThatStartLeg,
-				// which is only set in StartMatch.
+				// the one that opened the leg just won.
 				if (match.GetActivePlayer() == playerThatStartLeg) {
 					match.SwitchActivePlayer();
 				}
+				playerThatStartLeg = match.GetActivePlayer();
 				pointsToWin = MatchParameters.InitParameters.GameTypeX01Points;
 				for (int i=0; i<scores.Length; i++){
 					ui.SetScores(i,pointsToWin.ToString()); // reset x01 scores

@@ -244,7 +244,7 @@ public class HumanPlayer : PlayerBase {
 			hand.ChangeHeight(1f, 0f, 0.5f);
 			hand.transform.position = Vector3Ex.MainCameraWorldToUICameraWorld(origPos, hand.transform.position);
 
-			AdjustDartAndGetAimPosotion(origPos, false);
+			AdjustDartAndGetAimPosotion(Camera.main.WorldToScreenPoint(origPos), false);
 
 
 			StartCoroutine(FadeInDart(0.4f));

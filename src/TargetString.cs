@@ -47,6 +47,7 @@ public class TargetString : MonoBehaviour {
         // from the caller.
         position.z = transform.position.z;
         transform.position = position;
+        trackedTransform = null;
 
         label.text = text;
         label.cachedTransform.localScale = Vector3.one;

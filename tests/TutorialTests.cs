@@ -34,6 +34,19 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void TheThrowTutorialFadesTheDemoDartInWhereItsDemoStarts()
+	{
+		Game game = new Game("tutorial").Run("throw 640 318", "throw 640 360", "throw 640 360");
+		Dart dart = game.match.darts[0];
+		game.runner.StepUntil(() => dart.alpha > 0 && dart.alpha < 1);
+		Vector3 fadingIn = dart.transform.position;
+		game.runner.StepFor(0.45f);
+
+		Assert.Contains("Start tutorial", game.printed);
+		Assert.True(Vector3.Distance(fadingIn, dart.transform.position) < 0.05f, fadingIn + " " + dart.transform.position);
+	}
+
+	[Fact]
 	public void EscapeOffersASkipThatContinueDeclinesAndSkipTakes()
 	{
 		Game game = new Game("tutorial").Run("wait 4", "key Escape", "click Continue", "throw 640 318", "wait 2");

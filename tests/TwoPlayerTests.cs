@@ -35,13 +35,31 @@ public class TwoPlayerTests
 	public void CricketNumberClosedByOnePlayerNoLongerScoresForTheOther()
 	{
 		List<string> lines = new List<string>() { Game.T20, Game.Miss, Game.Miss, "opponent 20 3", "opponent 20 3", "opponent 19 3" };
-		lines.AddRange(OpponentTurns(new string[] { "18 3", "17 3", "16 3", "15 3", "25 2", "25 1", "19 3" }));
+		lines.AddRange(OpponentTurns(new string[] { "19 3", "18 3", "17 3", "16 3", "15 3", "25 2", "25 1" }));
 		Game game = new Game("cricket", Game.Steady).Run(lines.ToArray());
 
 		Assert.Contains("Cricket 1 20: 0", game.printed);
 		Assert.DoesNotContain("Score 2: 60", game.printed);
 		Assert.Contains("Score 2: 57\n", game.printed);
 		Assert.Contains("Match over: you lost", game.printed);
+	}
+
+	[Fact]
+	public void CricketIsWonByClosingAllNumbersOnEqualPoints()
+	{
+		Game game = new Game("cricket", Game.Steady).Run(OpponentTurns(new string[] { "20 3", "19 3", "18 3", "17 3", "16 3", "15 3", "25 2", "25 1" }));
+
+		Assert.Contains("Score 2: 0\n", game.printed);
+		Assert.Contains("Match over: you lost", game.printed);
+	}
+
+	[Fact]
+	public void X01LegsAlternateTheirOpeningPlayer()
+	{
+		Game game = new Game("x01", p => { Game.Steady(p); p.GameTypeX01Points = 40; p.numRoundsToWin = 3; }).Run(Game.D20, "opponent 20 2");
+
+		Assert.Contains("Dialog: Leg 3", game.printed);
+		Assert.Equal(0, game.match.GetActivePlayer());
 	}
 
 	static IEnumerable<int> Numbers()
@@ -55,6 +73,15 @@ public class TwoPlayerTests
 		Game game = new Game("aroundtheclock", Game.Steady).Run(OpponentTurns(Numbers().Select(n => n + " 1")));
 
 		Assert.Contains("Score 2: 25\n", game.printed);
+		Assert.Contains("Match over: you lost", game.printed);
+	}
+
+	[Fact]
+	public void AroundTheClockTriplesAsksForADoubleOnTheBull()
+	{
+		Game game = new Game("aroundtheclock", p => { Game.Steady(p); p.aroundTheClockMode = HitMode.Triples; }).Run(OpponentTurns(Enumerable.Repeat("target", 21)));
+
+		Assert.Contains("Dart landed: 25 x2", game.printed);
 		Assert.Contains("Match over: you lost", game.printed);
 	}
 
@@ -80,6 +107,16 @@ public class TwoPlayerTests
 
 		Assert.Contains("Dialog: Training completed in 28 throws!", game.printed);
 		Assert.Contains("Training complete", game.printed);
+	}
+
+	[Fact]
+	public void TrainingGivesAFullTurnAfterTimeUp()
+	{
+		Game game = new Game("training", p => { Game.Steady(p); p.turnTime = 3; }).Run(Game.Miss, "wait 4", Game.Miss, Game.Miss);
+
+		Assert.Contains("Dialog: Time Up!", game.printed);
+		Assert.Equal(0, game.match.GetActivePlayer());
+		Assert.Equal(3, game.match.dartsTakenFromPool);
 	}
 
 	[Fact]
