@@ -75,11 +75,11 @@ public class HumanPlayer : PlayerBase {
 
 		cam = match.ui.cameraController.GetComponent<Camera>();
 		
-		Transform cameraTransform = match.ui.dartboard.transform;
-		aimPlane = new Plane(cameraTransform.forward, cameraTransform.position);
+		Transform dartboardTransform = match.ui.dartboard.transform;
+		aimPlane = new Plane(dartboardTransform.forward, dartboardTransform.position);
 		// The dart plane is parallel to the board but passes through the holder, so the dart moves
 		// at a fixed depth.
-		dartPlane = new Plane(cameraTransform.forward, dartHolder.position);
+		dartPlane = new Plane(dartboardTransform.forward, dartHolder.position);
 
 		marker.gameObject.SetActive(false);
 		marker2.gameObject.SetActive(false);
@@ -211,7 +211,7 @@ public class HumanPlayer : PlayerBase {
 			Vector3 origPos = dartboard.centre - Vector3.up * dartboard.size.dartboard.radius * 0.5f + Vector3.down * yDisplayceForMarker;
 
 			// Demo aim starts on the number one below the target. For target 1 the result is 0,
-			// which 216 turns into 20.
+			// which the check below turns into 20.
 			int prevNumber = (tutorialHitNumber - 1) % 20;
 
 			Dartboard.ScoreInfo score = match.gameTypeBase.CurrentTargetScore(playerIndex);
@@ -407,9 +407,6 @@ public class HumanPlayer : PlayerBase {
 
 		Dartboard dartboard = match.ui.dartboard;
 		dart.SetAlpha(1);
-		int repeats = 0;
-		
-		repeats++;
 
 		Vector3 origPos = dartboard.FindPositionForScore(new Dartboard.ScoreInfo() {
 			hitNumber = 25,
@@ -799,7 +796,8 @@ public class HumanPlayer : PlayerBase {
 			float calcSpeed = (aimPos.y - prevAimPos.y) / Time.deltaTime;
 
 			// Speed jumps straight to the raw value when it crosses 0.75 upward, so a sudden flick
-			// is not damped. Otherwise 765 smooths it half-and-half with the previous frame.
+			// is not damped. Otherwise the lerp below smooths it half-and-half with the previous
+			// frame.
 			if(calcSpeed >= speedThreshold) {
 				if(prevSpeed.pos.y < speedThreshold || !prevSpeed.isValid) {
 					speed = calcSpeed;
@@ -893,8 +891,8 @@ public class HumanPlayer : PlayerBase {
 			Quaternion markerRot = MarkerRotation(aimPos, offsetTime);
 			
 			// Strips last frame's wobble from the marker to recover its unwobbled base. The base
-			// is eased toward the target at 10*deltaTime, and the current wobble is added back at
-			// 843. Skipping the strip would let the offsets pile up.
+			// is eased toward the target at 10*deltaTime, and the current wobble is added back
+			// below. Skipping the strip would let the offsets pile up.
 			Vector3 finalOffset = marker.position - prevMarkerRot * OffsetFunctionMainMarker(offsetTime - offsetTimeDelta);
 			
 			marker.position = Vector3.Lerp(finalOffset, markerNewPos, Time.deltaTime * 10f);
@@ -958,7 +956,7 @@ public class HumanPlayer : PlayerBase {
 					match.ui.target.Hide();
 				}
 				else {
-					match.ui.target.ShowOnTransform("Hold finger!", marker2.transform.transform, false);
+					match.ui.target.ShowOnTransform("Hold finger!", marker2, false);
 				}
 
 
