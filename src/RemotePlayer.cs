@@ -23,8 +23,6 @@ public class RemotePlayer : PlayerBase
 	{
 		base.Init(match, playerIndex);
 		
-		var dartBoardPos = match.ui.dartboard.transform;
-		
 		// The marker's scene position is captured before it is hidden.
 		remoteStartingPosition = marker.position;
 		remotePointingPosition = marker.position;
@@ -78,12 +76,12 @@ public class RemotePlayer : PlayerBase
 		if (dart == null)
 			return;
 		
-		var cc = match.ui.cameraController;
+		var cameraController = match.ui.cameraController;
 		// Follows half the dart's x and 20% of its height above the holder. A dart at x 0.4, 0.1
 		// above the holder, gives (0.2, 0.02, 0).
 		var displacement = new Vector3(dart.transform.position.x*0.5f, (dart.transform.position.y - dartHolder.transform.position.y)*0.2f, 0 );
 		var pos = transform.position + camOffset + displacement + camDisplace;
-		cc.SetTarget(pos, Quaternion.LookRotation(Vector3.forward), cc.GetComponent<Camera>().fieldOfView );
+		cameraController.SetTarget(pos, Quaternion.LookRotation(Vector3.forward), cameraController.GetComponent<Camera>().fieldOfView );
 	}
 	
 	public override void OnTakeDart(Dart dart)
