@@ -105,10 +105,10 @@ public class TutorialGameType : GameTypeBase
 
 		// The camera aims at the aim point's x and y on z = 0, while the offset is still taken
 		// from the aim point itself.
-		Vector3 ifElseContinueHere = myHumanAimPosition;
-		ifElseContinueHere.z = 0;
+		Vector3 lookAt = myHumanAimPosition;
+		lookAt.z = 0;
 
-		ShowDartsOnCam(CameraBehaviour.CameraPosition.ShowIntro, ifElseContinueHere, myHumanAimPosition);
+		ShowDartsOnCam(CameraBehaviour.CameraPosition.ShowIntro, lookAt, myHumanAimPosition);
 	}
 
 	void ShowDartsOnCam(CameraBehaviour.CameraPosition camPos)
@@ -322,8 +322,7 @@ public class TutorialGameType : GameTypeBase
 		}
 
 		// The clamp keeps the lookup in range once the index reaches Length after the final hit.
-		var item = numbersListToFollow[Mathf.Clamp (currentNumbersListIndex, 0, numbersListToFollow.Length - 1)];
-		return item;
+		return numbersListToFollow[Mathf.Clamp (currentNumbersListIndex, 0, numbersListToFollow.Length - 1)];
 	}
 
 	public override int NumberOfPlayers()
@@ -338,8 +337,7 @@ public class TutorialGameType : GameTypeBase
 			return null;
 		}
 
-		var score = GetCurrentGuideFromNumbersList();
-		return score.score;
+		return GetCurrentGuideFromNumbersList().score;
 	}
 
 	void Update()
