@@ -146,10 +146,10 @@ public class GameTypeX01 : GameTypeBase
 		bool isHuman = (human != null);
 		
 		// reset active turns counter
-		foreach (var X01 in scores){
+		foreach (var playerScore in scores){
 			// The turn counters restart each leg; StartNewMatchRound increments them for the
 			// player taking over.
-			X01.turnsPlayedInLeg=0;
+			playerScore.turnsPlayedInLeg=0;
 		}
 		
 		if (isHuman)
@@ -493,27 +493,27 @@ public class GameTypeX01 : GameTypeBase
 		// or double) that leaves more than 1. Strict > keeps the earlier candidate on ties. For
 		// example 171 has no route to a double and gets T20, leaving 111.
 		Dartboard.ScoreInfo potential_n_m = new Dartboard.ScoreInfo(); 
-		for (int dartsThrown = 1; dartsThrown <= 3; dartsThrown++)
+		for (int multiplier = 1; multiplier <= 3; multiplier++)
 		{
-			if (dartsThrown < 3) {
-				const int n2 = 25;
+			if (multiplier < 3) {
+				const int number = 25;
 				int potentialScore = potential_n_m.hitNumber * potential_n_m.multiplier;
-				int score1 = activeScore - n2*dartsThrown;
-				if ( (score1 > 1) && (n2*dartsThrown > potentialScore) )
+				int score1 = activeScore - number*multiplier;
+				if ( (score1 > 1) && (number*multiplier > potentialScore) )
 				{
-					potential_n_m.hitNumber = n2;
-					potential_n_m.multiplier = dartsThrown;
+					potential_n_m.hitNumber = number;
+					potential_n_m.multiplier = multiplier;
 				}
 			}
 
-			for (int n2=1; n2<=20; n2++)
+			for (int number=1; number<=20; number++)
 			{
 				int potentialScore = potential_n_m.hitNumber * potential_n_m.multiplier;
-				int score1 = activeScore - n2*dartsThrown;
-				if ( (score1 > 1) && (n2*dartsThrown > potentialScore) )
+				int score1 = activeScore - number*multiplier;
+				if ( (score1 > 1) && (number*multiplier > potentialScore) )
 				{
-					potential_n_m.hitNumber = n2;
-					potential_n_m.multiplier = dartsThrown;
+					potential_n_m.hitNumber = number;
+					potential_n_m.multiplier = multiplier;
 				}
 			}
 		}
@@ -524,16 +524,16 @@ public class GameTypeX01 : GameTypeBase
 	{
 		// A dart busts when it overshoots, leaves exactly 1 (no double can finish that), or
 		// reaches zero without a double.
-		int uhoh = score.hitNumber * score.multiplier;
-		if (PlayerScore(match.GetActivePlayer()) - uhoh < 0)
+		int dartScore = score.hitNumber * score.multiplier;
+		if (PlayerScore(match.GetActivePlayer()) - dartScore < 0)
 		{
 			return true;
 		}
-		if (PlayerScore(match.GetActivePlayer()) - uhoh == 1)
+		if (PlayerScore(match.GetActivePlayer()) - dartScore == 1)
 		{
 			return true;
 		}
-		if (PlayerScore(match.GetActivePlayer()) - uhoh == 0 && score.multiplier != 2)
+		if (PlayerScore(match.GetActivePlayer()) - dartScore == 0 && score.multiplier != 2)
 		{
 			return true;
 		}
