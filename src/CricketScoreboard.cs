@@ -57,30 +57,30 @@ public class CricketScoreboard : MonoBehaviour {
 
 		public void UpdateBckColorForScore()
 		{
-			Color colorr = bck.color;
-			float alpha = colorr.a;
+			Color color = bck.color;
+			float alpha = color.a;
 
 			switch (currentHits)
 			{
 			case 0:
-				colorr = Color.white;
+				color = Color.white;
 				break;
 			case 1:
-				colorr = Color.blue;
+				color = Color.blue;
 				break;
 			case 2:
-				colorr = Color.yellow;
+				color = Color.yellow;
 				break;
 			case 3: 
-				colorr = Color.green;
+				color = Color.green;
 				break;
 			// Counts above 3 keep the current colour. Alpha is always preserved.
 			default:
 				break;
 			}
-			colorr.a = alpha;
+			color.a = alpha;
 
-			this.bck.color = colorr;
+			this.bck.color = color;
 		}
 
 		public int HitsToClose(int hitsToClose)

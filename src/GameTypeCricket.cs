@@ -43,8 +43,8 @@ public class GameTypeCricket : GameTypeBase
 			if (!ui.IsNumberClosed(score.hitNumber, hitsToClose, player.playerIndex)) {
 				// The label shows only the marks actually used, so a triple with one mark left
 				// shows "+1".
-				int negationMultiplies = Mathf.Min(score.multiplier,ui.HitsToCloseNumber(score.hitNumber, hitsToClose, player.playerIndex));
-				ui.moveLabel.ShowOnPosition("+" + negationMultiplies.ToString() + " Close", dart.myTip.position);
+				int closingHits = Mathf.Min(score.multiplier,ui.HitsToCloseNumber(score.hitNumber, hitsToClose, player.playerIndex));
+				ui.moveLabel.ShowOnPosition("+" + closingHits.ToString() + " Close", dart.myTip.position);
 				ui.UpdateCricketCloseScore(score, hitsToClose, player.playerIndex);
 				waitTime = 0.5f;
 			}
