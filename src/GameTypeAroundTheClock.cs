@@ -22,7 +22,7 @@ public class GameTypeAroundTheClock : GameTypeBase
 		// shangai mode
 		public bool isX1Hit = false;
 		public bool isX2Hit = false;
-		public bool isx3Hit = false;
+		public bool isX3Hit = false;
 		
 		public bool CanAdvanceFromScore(HitMode hitMode, Dartboard.ScoreInfo score)
 		{
@@ -38,7 +38,7 @@ public class GameTypeAroundTheClock : GameTypeBase
 				{
 				case 1: return !isX1Hit;
 				case 2: return !isX2Hit;
-				case 3: return !isx3Hit;
+				case 3: return !isX3Hit;
 				default:
 					Debug.LogError("Error: wrong multiplier!");
 					break;
@@ -59,7 +59,7 @@ public class GameTypeAroundTheClock : GameTypeBase
 			{
 			case 1: isX1Hit = true; break;
 			case 2: isX2Hit = true; break;
-			case 3: isx3Hit = true; break;
+			case 3: isX3Hit = true; break;
 			default: Debug.LogError("Error: incorrect multiplier!");break;
 			}
 		}
@@ -68,12 +68,12 @@ public class GameTypeAroundTheClock : GameTypeBase
 		{
 			isX1Hit = false;
 			isX2Hit = false;
-			isx3Hit = false;
+			isX3Hit = false;
 		}
 		
 		public bool isAllShanghaiHit()
 		{
-			return (isX1Hit && isX2Hit && isx3Hit);
+			return (isX1Hit && isX2Hit && isX3Hit);
 		}
 		
 		public void Init()
@@ -90,7 +90,7 @@ public class GameTypeAroundTheClock : GameTypeBase
 			
 			// The target suggested in Shanghai is the triple first, then the double, then the
 			// single.
-			if (!isx3Hit)
+			if (!isX3Hit)
 				return 3;
 			
 			if (!isX2Hit)
@@ -269,7 +269,7 @@ public class GameTypeAroundTheClock : GameTypeBase
 		if (ScoreList[player.playerIndex].currentScore.hitNumber == 21)
 		{
 			ScoreList[player.playerIndex].currentScore.hitNumber = 25;
-			ScoreList[player.playerIndex].isx3Hit = true;
+			ScoreList[player.playerIndex].isX3Hit = true;
 		}
 		// Bull has no triple ring, so triples mode asks for a double on bull. Example: a triple on
 		// 20 moves the target to 25 with multiplier 2.

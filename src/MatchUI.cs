@@ -67,7 +67,7 @@ public class MatchUI : MonoBehaviour
 			part |= GuidePart.x1Inner | GuidePart.x1Outer;
 		if (!progress.isX2Hit)
 			part |= GuidePart.x2Mult;
-		if (!progress.isx3Hit)
+		if (!progress.isX3Hit)
 			part |= GuidePart.x3Mult;
 		dartboard.guides.ShowGuide(score.hitNumber, part);
 	}
