@@ -38,7 +38,6 @@ public class GameTypeTraining : GameTypeBase
     public override void StartMatch()
     {
         DartboardGuides guides = ui.dartboard.guides;
-        Dartboard db = ui.dartboard;
 
         ui.Init(match, humanPlayerColour, humanPlayerColour);
 
@@ -88,7 +87,7 @@ public class GameTypeTraining : GameTypeBase
             scoresToHit.Add(si);
         }
 
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < NumberOfPlayers(); i++)
         {
             // Both score boards show the same count of targets left, because the players work as
             // one team.
@@ -96,11 +95,11 @@ public class GameTypeTraining : GameTypeBase
         }
   
         ShowInroCam();
-        float introDu = 2.5f;
-        int playerAI = match.GetActivePlayer();
+        float introDuration = 2.5f;
+        int activePlayer = match.GetActivePlayer();
 
         // The target list and the first round only start once the intro dialog has closed.
-        ui.scoreDialog.Show(ui.scoreBoards[playerAI], "Train together to hit all targets!","You have to complete this as a team!", introDu, delegate()
+        ui.scoreDialog.Show(ui.scoreBoards[activePlayer], "Train together to hit all targets!","You have to complete this as a team!", introDuration, delegate()
                                          {
             guides.ShowListOfNumbers(this.scoresToHit);
             this.StartNewRound();
@@ -127,7 +126,7 @@ public class GameTypeTraining : GameTypeBase
 
 		dartsThrownInRound++;
         throws++;
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < NumberOfPlayers(); i++)
         {
             match.ui.SetScores(i, scoresToHit.Count.ToString());
         }
@@ -169,7 +168,7 @@ public class GameTypeTraining : GameTypeBase
 
             // The done check comes before the turn check, so the last target ends the training
             // even in the middle of a turn.
-            if (isTrainingDone() == true)
+            if (isTrainingDone())
             {
                 ui.scoreDialog.Show(ui.scoreBoards[0], "Training completed in " + throws + " throws!", "You are a great team!", 2.5f, delegate ()
                 {
@@ -236,8 +235,6 @@ public class GameTypeTraining : GameTypeBase
 
     public override void TimeForTurnRanOut()
     {
-        int playerAI = match.GetActivePlayer();
-        
         ui.scoreDialog.ShowMsg ("Time Up!", string.Empty, 0.5f, delegate() {
             dartsThrownInRound = 0;
             StartNewRound();

@@ -36,7 +36,7 @@ public class MTrainingGameSync : MGameScore
 
         gt.scoresToHit = lsi;
 
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < gt.NumberOfPlayers(); i++)
         {
             gt.ui.SetScores(i, gt.scoresToHit.Count.ToString());
         }
