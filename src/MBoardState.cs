@@ -19,7 +19,7 @@ public struct MBoardState
 
     public void Send(List<Dart> darts, GGNetwork network)
     {
-        network.BeginWrite(7);
+        network.BeginWrite((byte)NetworkMessages.BoardState);
         network.AddInt(darts.Count);
         foreach (Dart d in darts)
         {
